@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace BrinoTia
+{
+    /// <summary>
+    /// Mountain-traffic mode results; all columns come from Table_BaseMC.
+    /// </summary>
+    public class Table_MC_MountainTraffic : Table_BaseMC
+    {
+    }
+}
