@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using QY_UniversialUtility;
-using QY_MathUtility;
 
 namespace BrinoTia
 {

@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using QY_DataGridUtility;
-using QY_Utility;
 
 namespace BrinoTia
 {

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using QY_Utility;
 using System;
 
 namespace BrinoTia

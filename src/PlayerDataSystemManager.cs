@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Xml.Serialization;
-using QY_LevelDesignUtility;
-using QY_DataGridUtility;
 
 namespace BrinoTia
 {

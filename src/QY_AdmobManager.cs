@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using GoogleMobileAds.Api;
-using Game_Common;
 
 namespace BrinoTia
 {
@@ -124,7 +123,7 @@ namespace BrinoTia
         /// </summary>
         public void RemoveAds()
         {
-            List<Table_RemoveAds> dataList = DBSystemManager.GetTableList<Table_RemoveAds>();
+            List<Table_RemoveAds> dataList = Game_Common.DBSystemManager.GetTableList<Table_RemoveAds>();
             Table_RemoveAds removeAdsData = dataList.Find((Table_RemoveAds data) => data.ID == 1);
             if (null == removeAdsData)
             {
@@ -133,12 +132,12 @@ namespace BrinoTia
                 removeAdsData.RemoveAds = 1;
 
                 dataList.Add(removeAdsData);
-                DBSystemManager.CacheInsert<Table_RemoveAds>(removeAdsData);
+                Game_Common.DBSystemManager.CacheInsert<Table_RemoveAds>(removeAdsData);
             }
             else
             {
                 removeAdsData.RemoveAds = 1;
-                DBSystemManager.CacheUpdate<Table_RemoveAds>(removeAdsData);
+                Game_Common.DBSystemManager.CacheUpdate<Table_RemoveAds>(removeAdsData);
             }
         }
 
@@ -147,7 +146,7 @@ namespace BrinoTia
         /// </summary>
         public bool IsRemoveAds()
         {
-            List<Table_RemoveAds> dataList = DBSystemManager.GetTableList<Table_RemoveAds>();
+            List<Table_RemoveAds> dataList = Game_Common.DBSystemManager.GetTableList<Table_RemoveAds>();
             Table_RemoveAds removeAdsData = dataList.Find((Table_RemoveAds data) => data.ID == 1);
             if (null == removeAdsData)
             {

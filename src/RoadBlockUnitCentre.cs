@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using QY_Utility;
 using System;
 
 namespace BrinoTia

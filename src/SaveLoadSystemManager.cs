@@ -1,11 +1,7 @@
 using UnityEngine;
-using QY_UniversialUtility;
-using QY_DataGridUtility;
-using QY_TimeUtility;
 using System.Xml.Serialization;
 using LitJson;
 using System.Threading;
-using ZP.Utils;
 using SQLite4Unity3d;
 
 namespace BrinoTia

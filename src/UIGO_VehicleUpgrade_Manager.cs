@@ -1,6 +1,6 @@
 using UnityEngine;
 using SQLite4Unity3d;
-using DataManager;
+using static BrinoTia.DataManager;
 
 namespace BrinoTia
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DataManager;
+using static BrinoTia.DataManager;
 using LitJson;
 
 namespace BrinoTia
