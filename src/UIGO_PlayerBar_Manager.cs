@@ -38,6 +38,7 @@ namespace BrinoTia
         void Start()
         {
             Init();
+            StartCoroutine(BtnAdUpdate());
         }
 
         void Init()
@@ -113,8 +114,7 @@ namespace BrinoTia
         }
 
         /// <summary>
-        /// Nothing here starts this loop, so the ad button keeps whatever state it was set to in
-        /// the scene.
+        /// Started in Start; shows the ad button while an ad is ready, checked every 0.5 seconds.
         /// </summary>
         IEnumerator BtnAdUpdate()
         {

@@ -266,9 +266,9 @@ namespace BrinoTia
 
         private bool SetNew_VehicleGet()
         {
-            // Refreshes the new lists before CanGetVehicleIDList is read; the first entry in that
-            // list is the car shown.
-            Game_Common.AnyNewSystemManager.NewVehicleUpgrade(selectVehicleID);
+            // Refreshes CanGetVehicleIDList before it is read; the first entry in that list is the
+            // car shown.
+            Game_Common.AnyNewSystemManager.NewVehicleGet();
             if (0 < Game_Common.AnyNewSystemManager.CanGetVehicleIDList.Count)
             {
                 int tVehicleIDGet = Game_Common.AnyNewSystemManager.CanGetVehicleIDList[0];

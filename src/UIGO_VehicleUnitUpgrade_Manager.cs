@@ -298,10 +298,8 @@ namespace BrinoTia
 
         private void SetNew_MaterialInStall(int theIndex)
         {
-            // The badge slot comes from the entry's MaterialPos (1-based), not directly from
-            // theIndex, which is used only to pick the entry from
-            // CanVehicleUnitMaterialInstallList.
-            MaterialItemArray[Game_Common.AnyNewSystemManager.CanVehicleUnitMaterialInstallList[theIndex].MaterialPos - 1].gameObject.SendMessage("SwitchNewGO", true, SendMessageOptions.DontRequireReceiver);
+            // theIndex is the slot's place in MaterialItemArray; the badge goes on that slot.
+            MaterialItemArray[theIndex].gameObject.SendMessage("SwitchNewGO", true, SendMessageOptions.DontRequireReceiver);
         }
         #endregion
     }
