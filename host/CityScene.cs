@@ -131,12 +131,13 @@ namespace BrinoTia.Host
         static T Centre<T>(string theName, GameObject theParent, UnlockConditionSystemManager.EUnlockCondition theType, int theID, int theCoin, float theX) where T : BaseMiniChallengeCentre
         {
             T centre = Node<T>(theName, theParent);
-            centre.transform.position = new Vector3(theX, 0, 0);
             centre.MCType = theType;
             centre.MCID = theID;
             centre.AwardCoin = theCoin;
             centre.MCStartT = Node("Start", centre.gameObject).transform;
             Node<MiniChallengeTrigger>("Trigger", centre.gameObject).MCCentre = centre;
+            // Placed after the start point and trigger are made (a new child keeps its world position), so they move with it.
+            centre.transform.position = new Vector3(theX, 0, 0);
             return centre;
         }
 

@@ -102,8 +102,8 @@ namespace BrinoTia
 
 		public virtual void ContinueChallenge()
 		{
-			// Unsubscribes itself so one rewarded ad grants only one continue.
-			QY_UnityAdsManager.OnRewardShowFinished -= ContinueChallenge;
+			// Unsubscribes from the event the continue panel subscribed it to: one ad, one continue.
+			QY_AdmobManager.OnRewardShowFinished -= ContinueChallenge;
 			UIGO_GameplayUI_Manager.instance.UIGO_GP_MCFailContinue_Manager.gameObject.SetActive(false);
 		}
 

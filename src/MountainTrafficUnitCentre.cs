@@ -283,7 +283,7 @@ namespace BrinoTia
 					theController.Speed = AIVehicleSpeed;
 					theController.Prepare();
 				
-					AIVehicleGOList[i].GetComponentInChildren<VehicleOvertake>().ReSet();
+					AIVehicleGOList[i].GetComponentInChildren<VehicleOvertake>(true).ReSet();
 					AIVehicleGOList[i].SetActive(true);
 					return;
 				}

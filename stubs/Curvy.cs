@@ -55,6 +55,12 @@ namespace FluffyUnderware.Curvy.Controllers
         public float InitialPosition;
         public float Speed;
 
+        // As the package does on start: a controller with a spline puts its object at InitialPosition.
+        void Start()
+        {
+            if (null != Spline) Prepare();
+        }
+
         public void Prepare()
         {
             float tDistance = CurvyPositionMode.Relative == PositionMode ? InitialPosition * Spline.Length : InitialPosition;
