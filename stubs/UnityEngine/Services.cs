@@ -92,7 +92,7 @@ namespace UnityEngine
                 foreach (object item in (IList)theValue) nl.Add(CopyValue(item, theMap));
                 return nl;
             }
-            if (t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t))
+            if (t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t))
             {
                 object n = Activator.CreateInstance(t, true);
                 CopyFields(theValue, n, t, theMap);
