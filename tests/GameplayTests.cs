@@ -271,7 +271,7 @@ namespace Tests
             Play.Run("leave " + MT + "Marker1", "enter " + MT + "Marker1 TrafficAI(Clone)");
             Assert.False(ai.activeSelf);
 
-            // Finished before the next spawn (about 2 s): see the report on reusing a pooled car.
+            // Finished before the next spawn (about 2 s); reusing a pooled car has a test of its own.
             Pass(MT, Three);
             Assert.Null(Running);
             Assert.Equal(1200, Coin);
