@@ -14,6 +14,8 @@ namespace BrinoTia.Host
         /// <summary>Frames stepped after each command, so Start, scene loads and replies can run.</summary>
         const float Settle = 0.1f;
 
+        const string GasPedal = "UI Root/UIBtn_Gas";
+
         /// <summary>Runs one command line; false on quit.</summary>
         public static bool Run(string theLine)
         {
@@ -73,19 +75,12 @@ namespace BrinoTia.Host
             return null == manager || null == manager.PlayerVehicleController ? null : manager.PlayerVehicleController.gameObject;
         }
 
-        /// <summary>Full gas on the player car for the given seconds.</summary>
+        /// <summary>Holds the gas pedal for the given seconds, then lets go.</summary>
         static void Drive(float theSeconds)
         {
-            GameObject car = PlayerCar();
-            if (null == car)
-            {
-                Console.WriteLine("no player car");
-                return;
-            }
-            RCCCarControllerV2 rcc = car.GetComponent<RCCCarControllerV2>();
-            rcc.gasInput = 1;
+            Send(GasPedal, "OnPress", true);
             Engine.Step(theSeconds);
-            rcc.gasInput = 0;
+            Send(GasPedal, "OnPress", false);
         }
 
         /// <summary>The active objects of the scene with their label texts, sprite names and alpha.</summary>

@@ -1,4 +1,6 @@
-// Stand-in for Realistic Car Controller: a plain kinematic car, its camera manager and dashboard inputs (no physics).
+// Stand-in for Realistic Car Controller: a plain kinematic car, its camera manager and dashboard inputs (no physics);
+// in mobile mode a car takes gas, brake and steering from the scene's RCCNGUIController pedals by TestButtonType Up, Down, Left/Right.
+using System.Linq;
 using UnityEngine;
 
 public class RCCCarControllerV2 : MonoBehaviour
@@ -26,9 +28,23 @@ public class RCCCarControllerV2 : MonoBehaviour
         engineRunning = !engineRunning;
     }
 
+    /// <summary>The input of the scene's active pedals of that button type (the game's script, found by type name).</summary>
+    static float Pedal(string theButton)
+    {
+        return Engine.Roots.SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>())
+            .Where(p => p.GetType().Name == "RCCNGUIController" && p.GetType().GetField("TestButtonType").GetValue(p).ToString() == theButton)
+            .Select(p => (float)p.GetType().GetField("input").GetValue(p)).DefaultIfEmpty(0).Max();
+    }
+
     void FixedUpdate()
     {
         float tDelta = Time.fixedDeltaTime;
+        if (mobileController)
+        {
+            gasInput = Pedal("Up");
+            brakeInput = Pedal("Down");
+            steerInput = Pedal("Right") - Pedal("Left");
+        }
         if (engineRunning && canControl)
         {
             speed += gasInput * (float)engineTorque / 10f * tDelta;

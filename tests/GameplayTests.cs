@@ -97,12 +97,21 @@ namespace Tests
         {
             City();
             RCCNGUIController gas = Play.Find("UI Root/UIBtn_Gas").GetComponent<RCCNGUIController>();
+            Assert.Equal(0, Car.speed);
             Play.Run("press UI Root/UIBtn_Gas");
             Assert.InRange(gas.input, 0.29f, 0.31f);
+            Assert.True(Car.speed > 0);
             Play.Run("wait 0.25");
             Assert.Equal(1, gas.input);
             Play.Run("release UI Root/UIBtn_Gas", "wait 0.25");
             Assert.Equal(0, gas.input);
+
+            // Let go, the car slows; on the brake pedal it slows faster.
+            float released = Car.speed;
+            Play.Run("wait 0.2");
+            float coasted = released - Car.speed;
+            Play.Run("press UI Root/UIBtn_Brake", "wait 0.1");
+            Assert.True(coasted > 0 && released - coasted - Car.speed > coasted, released + " " + coasted + " " + Car.speed);
         }
 
         [Fact]
