@@ -13,8 +13,6 @@ namespace BrinoTia
         // Coins paid for one finished rewarded video.
         public const int RewardCoin = 100;
 
-        public static event System.Action OnRewardShowFinished;
-
         public static bool IsReady()
         {
             return Advertisement.IsReady(RewardPlacementID);
@@ -38,11 +36,6 @@ namespace BrinoTia
 
             Game_Common.PlayerDataSystemManager.AddCoin(RewardCoin);
             Game_Common.SaveLoadSystemManager.SaveGame();
-
-            if (null != OnRewardShowFinished)
-            {
-                OnRewardShowFinished();
-            }
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for Realistic Car Controller: a plain kinematic car, its camera manager and dashboard inputs (no physics);
 // in mobile mode a car takes gas, brake and steering from the scene's RCCNGUIController pedals by TestButtonType Up, Down, Left/Right.
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -28,12 +29,19 @@ public class RCCCarControllerV2 : MonoBehaviour
         engineRunning = !engineRunning;
     }
 
-    /// <summary>The input of the scene's active pedals of that button type (the game's script, found by type name).</summary>
-    static float Pedal(string theButton)
+    /// <summary>The input of the scene's active pedals (the game's script, found by type name), the highest per button type.</summary>
+    static Dictionary<string, float> Pedals()
     {
-        return Engine.Roots.SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>())
-            .Where(p => p.GetType().Name == "RCCNGUIController" && p.GetType().GetField("TestButtonType").GetValue(p).ToString() == theButton)
-            .Select(p => (float)p.GetType().GetField("input").GetValue(p)).DefaultIfEmpty(0).Max();
+        Dictionary<string, float> tInputs = new Dictionary<string, float> { { "Up", 0 }, { "Down", 0 }, { "Left", 0 }, { "Right", 0 } };
+        foreach (MonoBehaviour tPedal in Engine.Roots.SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>()).Where(p => p.GetType().Name == "RCCNGUIController"))
+        {
+            string tButton = tPedal.GetType().GetField("TestButtonType").GetValue(tPedal).ToString();
+            if (tInputs.ContainsKey(tButton))
+            {
+                tInputs[tButton] = System.Math.Max(tInputs[tButton], (float)tPedal.GetType().GetField("input").GetValue(tPedal));
+            }
+        }
+        return tInputs;
     }
 
     void FixedUpdate()
@@ -41,9 +49,10 @@ public class RCCCarControllerV2 : MonoBehaviour
         float tDelta = Time.fixedDeltaTime;
         if (mobileController)
         {
-            gasInput = Pedal("Up");
-            brakeInput = Pedal("Down");
-            steerInput = Pedal("Right") - Pedal("Left");
+            Dictionary<string, float> tPedals = Pedals();
+            gasInput = tPedals["Up"];
+            brakeInput = tPedals["Down"];
+            steerInput = tPedals["Right"] - tPedals["Left"];
         }
         if (engineRunning && canControl)
         {

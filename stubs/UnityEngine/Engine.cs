@@ -229,13 +229,7 @@ namespace UnityEngine
         {
             foreach (Component c in theGO.components.ToList())
             {
-                if (!(c is MonoBehaviour mb)) continue;
-                mb.StopAllCoroutines();
-                if (mb.live)
-                {
-                    mb.live = false;
-                    Call(mb, "OnDisable", null);
-                }
+                if (c is MonoBehaviour mb) Disable(mb);
             }
             foreach (Transform child in theGO.transform.children.ToList())
             {
@@ -279,7 +273,8 @@ namespace UnityEngine
             theGO.destroyed = true;
         }
 
-        static void DestroyBehaviour(MonoBehaviour theMB)
+        /// <summary>Stops the behaviour's coroutines and sends OnDisable if it was enabled.</summary>
+        static void Disable(MonoBehaviour theMB)
         {
             theMB.StopAllCoroutines();
             if (theMB.live)
@@ -287,6 +282,11 @@ namespace UnityEngine
                 theMB.live = false;
                 Call(theMB, "OnDisable", null);
             }
+        }
+
+        static void DestroyBehaviour(MonoBehaviour theMB)
+        {
+            Disable(theMB);
             if (theMB.awoken) Call(theMB, "OnDestroy", null);
             behaviours.Remove(theMB);
         }
