@@ -47,16 +47,6 @@ namespace Tests
             return Game_Common.DBSystemManager.GetTableList<T>().Find(r => r.ID == theID);
         }
 
-        static string Output(Action theAction)
-        {
-            TextWriter console = Console.Out;
-            StringWriter writer = new StringWriter();
-            Console.SetOut(writer);
-            try { theAction(); }
-            finally { Console.SetOut(console); }
-            return writer.ToString();
-        }
-
         // ============== one test per job ============== //
 
         [Fact]
@@ -176,7 +166,7 @@ namespace Tests
             Assert.True(Play.Shown("UI Root/MCFailContinue"));
             Assert.Equal(0, Time.timeScale);
 
-            string output = Output(() => Play.Run("click " + Fail + "UIBtn_WatchAds", "wait 1"));
+            string output = Play.Output(() => Play.Run("click " + Fail + "UIBtn_WatchAds", "wait 1"));
             Assert.False(Play.Shown("UI Root/MCFailContinue"));
             Assert.Equal(1, Time.timeScale);
             Assert.Same(centre, Running);
@@ -204,7 +194,7 @@ namespace Tests
                 // The rewarded video loaded at boot got no fill; interstitials fill again.
                 MobileAds.NoFill = false;
                 Challenge(SP);
-                string output = Output(() => Play.Run("wait 31.5"));
+                string output = Play.Output(() => Play.Run("wait 31.5"));
                 Assert.False(Play.Shown("UI Root/MCFailContinue"));
                 Assert.Null(Running);
                 Assert.Equal(1, Time.timeScale);
@@ -380,7 +370,7 @@ namespace Tests
         public void Job22_LevelFromTheListEndsOnLevelCompleteWhoseButtonReturnsToMenu()
         {
             Play.Start();
-            string output = Output(() =>
+            string output = Play.Output(() =>
             {
                 Play.Run("click UI Root/PlayMenu/UIBtn_Drive", "click UI Root/PlayMode/UIBtn_Level", "click UI Root/GameLevel/UIWC/Level0");
                 Pass(SP, Three);
@@ -408,7 +398,7 @@ namespace Tests
                 Assert.Equal("Ad In 3", Play.Text("UI Root/Ads/UILabel_Time"));
                 Play.Run("wait 1");
                 Assert.Equal("Ad In 2", Play.Text("UI Root/Ads/UILabel_Time"));
-                Assert.Contains("[admob] interstitial shown", Output(() => Play.Run("wait 2")));
+                Assert.Contains("[admob] interstitial shown", Play.Output(() => Play.Run("wait 2")));
                 Play.Run("wait 15");
                 Assert.False(Play.Shown("UI Root/Ads"));
             }
@@ -448,7 +438,7 @@ namespace Tests
             Game_Common.DBSystemManager.SaveCacheAndUpdate();
 
             // A restart's main menu would show an interstitial now that the first one was skipped.
-            string output = Output(() => Play.Start(save));
+            string output = Play.Output(() => Play.Start(save));
             Assert.True(QY_AdmobManager.instance.IsRemoveAds());
             Assert.DoesNotContain("interstitial shown", output);
             Play.Run("scene City_B", "wait 61");

@@ -20,14 +20,17 @@ namespace Tests
         static GameMaterialSystemManager Materials { get { return Game_Common.GameMaterialSystemManager; } }
         static PlayerDataSystemManager Player { get { return Game_Common.PlayerDataSystemManager; } }
 
-        /// <summary>What the console printed while the action ran (analytics, ads, store, OpenURL).</summary>
-        static string Output(Action theAction)
+        /// <summary>The ad button hides while no ad is ready, shows again once one is, and is clicked.</summary>
+        static void WatchAd(string theButton)
         {
-            StringWriter writer = new StringWriter();
-            TextWriter old = Console.Out;
-            Console.SetOut(writer);
-            try { theAction(); } finally { Console.SetOut(old); }
-            return writer.ToString();
+            try
+            {
+                UnityEngine.Advertisements.Advertisement.NoFill = true;
+                Play.Run("wait 1");
+                Assert.False(Play.Shown(theButton));
+            }
+            finally { UnityEngine.Advertisements.Advertisement.NoFill = false; }
+            Play.Run("wait 1", "click " + theButton);
         }
 
         /// <summary>Waits for the save thread by reading the database file until it holds the coins.
@@ -105,7 +108,7 @@ namespace Tests
         public void Job5_PlayerBarCoinsBackShopPrivacyAdsAndInterstitial()
         {
             string folder = null;
-            Assert.DoesNotContain("Try to show admob interstitial", Output(() => folder = Play.Start()));
+            Assert.DoesNotContain("Try to show admob interstitial", Play.Output(() => folder = Play.Start()));
             Assert.Equal("0.0 KM", Play.Text("UI Root/PlayerBar/UILabel_KM"));
             Player.AddCoin(5);
             Assert.Equal("1005", Play.Text("UI Root/PlayerBar/UILabel_Coin"));
@@ -117,27 +120,20 @@ namespace Tests
             Assert.True(Play.Shown("UI Root/PlayMenu"));
             Play.Run("click UI Root/PlayerBar/UIBtn_Shop");
             Assert.True(Play.Shown("UI Root/NoMoney") && Play.Shown("UI Root/PlayMenu"));
-            Assert.Contains("[OpenURL] https://privacy.example/policy", Output(() => Play.Run("click UI Root/PlayerBar/UIBtn_PrivacyPolicy")));
+            Assert.Contains("[OpenURL] https://privacy.example/policy", Play.Output(() => Play.Run("click UI Root/PlayerBar/UIBtn_PrivacyPolicy")));
 
             // The ad button follows ad readiness; its ad pays the reward.
-            try
-            {
-                UnityEngine.Advertisements.Advertisement.NoFill = true;
-                Play.Run("wait 1");
-                Assert.False(Play.Shown("UI Root/PlayerBar/UIBtn_UAd"));
-            }
-            finally { UnityEngine.Advertisements.Advertisement.NoFill = false; }
-            Play.Run("wait 1", "click UI Root/PlayerBar/UIBtn_UAd");
+            WatchAd("UI Root/PlayerBar/UIBtn_UAd");
             Assert.Equal("1105", Play.Text("UI Root/PlayerBar/UILabel_Coin"));
 
             // Enabled again (back from a drive): saves, and shows an interstitial, unless ads are removed.
             Player.AddCoin(1);
-            string output = Output(() => Play.Run("scene MainScene"));
+            string output = Play.Output(() => Play.Run("scene MainScene"));
             Assert.Contains("[admob] interstitial shown", output);
             Assert.Contains("[analytics] AdmobInterstitialAdsShow", output);
             WaitSaved(folder, 1106);
             QY_AdmobManager.instance.RemoveAds();
-            Assert.DoesNotContain("Try to show admob interstitial", Output(() => Play.Run("scene MainScene")));
+            Assert.DoesNotContain("Try to show admob interstitial", Play.Output(() => Play.Run("scene MainScene")));
             Assert.Equal(0, Engine.Errors);
         }
 
@@ -175,11 +171,11 @@ namespace Tests
             }
 
             // A locked level does nothing.
-            Assert.DoesNotContain("GameLevelStart", Output(() => Play.Run("click UI Root/GameLevel/UIWC/Level1")));
+            Assert.DoesNotContain("GameLevelStart", Play.Output(() => Play.Run("click UI Root/GameLevel/UIWC/Level1")));
             Assert.True(Play.Shown("UI Root/GameLevel"));
 
             Player.AddCoin(3);
-            string output = Output(() => Play.Run("click UI Root/GameLevel/UIWC/Level0"));
+            string output = Play.Output(() => Play.Run("click UI Root/GameLevel/UIWC/Level0"));
             Assert.Contains("[analytics] GameLevelStart levelID=1 vehicleID=1", output);
             Assert.Equal("City_B", Engine.ActiveScene);
             Assert.Equal("ScenePath1", BaseGameplayManager.instance.GetMCCentre().name);
@@ -302,7 +298,7 @@ namespace Tests
             Assert.True(Play.Shown("UI Root/NoMoney"));
             Assert.Equal(1, Game_Common.VehicleUpgradeSystemManager.GetVehicleUnitInfoByPos(1, 2).UnitLv);
             Player.AddCoin(900);
-            string output = Output(() => Play.Run("click UI Root/NoMoney/UIBtn_Close", "click " + Unit + "UIBtn_UnitUpgrade"));
+            string output = Play.Output(() => Play.Run("click UI Root/NoMoney/UIBtn_Close", "click " + Unit + "UIBtn_UnitUpgrade"));
             Assert.Contains("[analytics] VehicleUnitUpgrade vehicleID=1 unitPos=2", output);
             Assert.Equal("800", Play.Text("UI Root/PlayerBar/UILabel_Coin"));
             Assert.Equal(2, Game_Common.VehicleUpgradeSystemManager.GetVehicleUnitInfoByPos(1, 2).UnitLv);
@@ -326,7 +322,7 @@ namespace Tests
             Assert.Equal(new[] { "Coin Pack S", "+1000", "Coin Pack L", "+5000" }, new[] { "Pack0/Label_Name", "Pack0/Label_Coin", "Pack1/Label_Name", "Pack1/Label_Coin" }.Select(p => Play.Text("UI Root/NoMoney/UIWC/" + p)));
 
             // The store answers unpaid: the wait overlay shows and closes, coins stay.
-            string output = Output(() => Play.Run("click UI Root/NoMoney/UIWC/Pack0"));
+            string output = Play.Output(() => Play.Run("click UI Root/NoMoney/UIWC/Pack0"));
             Assert.Matches(@"\[log\] True[\s\S]*payment declined gp\.coin_s[\s\S]*\[log\] False", output);
             Assert.False(Play.Shown("UI Root/Wait"));
             Assert.Equal(1000, Player.GetCoin());
@@ -338,14 +334,7 @@ namespace Tests
             }
             finally { UnityEngine.Purchasing.StandInStore.Pays = false; }
 
-            try
-            {
-                UnityEngine.Advertisements.Advertisement.NoFill = true;
-                Play.Run("wait 1");
-                Assert.False(Play.Shown("UI Root/NoMoney/UIBtn_UAd"));
-            }
-            finally { UnityEngine.Advertisements.Advertisement.NoFill = false; }
-            Play.Run("wait 1", "click UI Root/NoMoney/UIBtn_UAd");
+            WatchAd("UI Root/NoMoney/UIBtn_UAd");
             Assert.Equal(6100, Player.GetCoin());
             Assert.False(Play.Shown("UI Root/NoMoney"));
             Play.Run("click UI Root/PlayerBar/UIBtn_Shop", "click UI Root/NoMoney/UIBtn_Close");

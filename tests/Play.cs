@@ -38,6 +38,16 @@ namespace Tests
             return Engine.Find(thePath).GetComponent<UILabel>().text;
         }
 
+        /// <summary>What the console printed while the action ran (analytics, ads, store, OpenURL).</summary>
+        public static string Output(Action theAction)
+        {
+            StringWriter writer = new StringWriter();
+            TextWriter old = Console.Out;
+            Console.SetOut(writer);
+            try { theAction(); } finally { Console.SetOut(old); }
+            return writer.ToString();
+        }
+
         public static bool Shown(string thePath)
         {
             GameObject go = Engine.Find(thePath);
