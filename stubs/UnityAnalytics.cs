@@ -4,14 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult
-    {
-        Ok
-    }
-
     public static class Analytics
     {
-        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
             string tLine = "[analytics] " + customEventName;
             foreach (KeyValuePair<string, object> tPair in eventData)
@@ -19,7 +14,6 @@ namespace UnityEngine.Analytics
                 tLine += " " + tPair.Key + "=" + tPair.Value;
             }
             Console.WriteLine(tLine);
-            return AnalyticsResult.Ok;
         }
     }
 }
