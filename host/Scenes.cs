@@ -116,11 +116,6 @@ namespace BrinoTia.Host
             return button;
         }
 
-        static T Child<T>(GameObject theGO, string thePath) where T : Component
-        {
-            return theGO.transform.Find(thePath).GetComponent<T>();
-        }
-
         static List<T> Repeat<T>(int theCount, System.Func<int, T> theMake)
         {
             List<T> list = new List<T>();
