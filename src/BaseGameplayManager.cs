@@ -196,13 +196,15 @@ namespace BrinoTia
         #region 挑战美发
 
         /// <summary>
-        /// A new challenge replaces any running one, which is stopped first.
+        /// A new challenge replaces any running one, which is stopped first; a jump level ends with it
+        /// and gives no level result.
         /// </summary>
         public void StartMiniChallenge(BaseMiniChallengeCentre theMCCentre)
         {
             // 如果在中断中，重置当前的
             if( null != MCCentre )
             {
+                Game_Common.GameLevelSystemManager.JumpLevel = null;
                 StopMiniChallenge();
             }
 

@@ -66,8 +66,12 @@ namespace BrinoTia
 
         void Awake()
         {
-            // A later instance overwrites this and the static managers; nothing here destroys
-            // duplicates.
+            // The copy kept across loads stays the only one: a later copy destroys itself.
+            if( null != instance && this != instance )
+            {
+                Destroy(gameObject);
+                return;
+            }
             instance = this;
 
             // 静态配置表

@@ -40,7 +40,7 @@ namespace BrinoTia
 			base.StartChallenge();
 			CurrentUnitIndex = 0;
 			JoySceneGO.SetActive(true);
-			// The fail trigger is enabled with the scene; StopChallenge also sets it active.
+			// The fail trigger is enabled with the scene; StopChallenge hides both.
 			FailTriggerGO.SetActive(true);
             ActiveUnit(CurrentUnitIndex);
             PrepareUnit(CurrentUnitIndex+1);
@@ -60,7 +60,7 @@ namespace BrinoTia
 				JPUnitList[i].gameObject.SetActive(false);
 			}
 			JoySceneGO.SetActive(false);
-			FailTriggerGO.SetActive(true);
+			FailTriggerGO.SetActive(false);
 			StopCountDown();
 			base.StopChallenge();
 		}

@@ -37,6 +37,10 @@ namespace BrinoTia
 
         public void RequestInterstitial()
         {
+            if (null != this.interstitial)
+            {
+                this.interstitial.Destroy();
+            }
             this.interstitial = new InterstitialAd(adUnitInteId);
             AdRequest request = new AdRequest.Builder().Build();
             this.interstitial.LoadAd(request);

@@ -50,10 +50,11 @@ namespace BrinoTia
 			base.StartChallenge();
 			
             // Obstacles are collected after base.StartChallenge and each is given this centre,
-            // because their triggers do nothing while it is null.
-            AllObstacleArray = AllObstacleParent.GetComponentsInChildren<RoadBlockObstacle>();
+            // because their triggers do nothing while it is null; one hidden by a continue shows again.
+            AllObstacleArray = AllObstacleParent.GetComponentsInChildren<RoadBlockObstacle>(true);
             for(int i = 0; i < AllObstacleArray.Length; ++i)
             {
+                AllObstacleArray[i].gameObject.SetActive(true);
                 AllObstacleArray[i].MC_Centre = this;
             }
             AllWall.gameObject.SetActive(true);

@@ -14,13 +14,17 @@ namespace BrinoTia
         public UIButton UIBtn_UAd = null;
         public UIWrapContent UIWC = null;
 
+        // Polls every 0.5 seconds; the coroutine stops while the object is inactive, so it starts on
+        // every enable.
+        void OnEnable()
+        {
+            StartCoroutine(BtnAdUpdate());
+        }
+
         // Use this for initialization
         void Start()
         {
             Init();
-            // Polls every 0.5 seconds. The coroutine stops while the object is inactive and is not
-            // restarted on re-enable, because Start runs only once.
-            StartCoroutine(BtnAdUpdate());
         }
 
         void Init()

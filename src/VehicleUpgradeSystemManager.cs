@@ -184,13 +184,12 @@ namespace BrinoTia
             {
                 int theKey = Table_VehicleUnitUpgrade.GetPKey(theVehicleID, theUnitPos);
                 Table_VehicleUnitUpgrade theTabable = Table_VehicleUnitUpgradeList.Find(delegate(Table_VehicleUnitUpgrade data) { return data.PKey == theKey; });
-                // With no row the unit is at level 1, so creating a row at level 1 does not raise
-                // the level; the upgrade only takes effect once a row exists.
+                // With no row the unit is at level 1, so the new row is stored at the next level.
                 if (theTabable == null)
                 {
                     theTabable = new Table_VehicleUnitUpgrade();
                     theTabable.PKey = Table_VehicleUnitUpgrade.GetPKey(theVehicleID, theUnitPos);
-                    theTabable.UnitLv = 1;
+                    theTabable.UnitLv = theInfo.UnitLv + 1;
                     Table_VehicleUnitUpgradeList.Add(theTabable);
                     Game_Common.DBSystemManager.CacheInsert<Table_VehicleUnitUpgrade>(theTabable);
                 }

@@ -53,6 +53,12 @@ namespace GoogleMobileAds.Api
                 Console.WriteLine("[admob] interstitial shown " + adUnitId);
             }
         }
+
+        /// <summary>Releases the ad: it can no longer be shown.</summary>
+        public void Destroy()
+        {
+            loaded = false;
+        }
     }
 
     public class Reward : EventArgs

@@ -24,6 +24,14 @@ namespace Tests
             Assert.Equal("CarView1(Clone)", Play.Find("UI Root/ViewScene/VehiclePos/#0").name);
             Assert.Equal("355", Play.Text("UI Root/ViewScene/VehicleInfo/UILabel_TotalPI"));
             Assert.Equal(0, Engine.Errors);
+
+            // PreAll loaded again: the kept services stay the only ones, their unsaved changes too.
+            Game_Common kept = Game_Common.instance;
+            Game_Common.PlayerDataSystemManager.AddCoin(5);
+            Play.Run("scene PreAll");
+            Assert.Same(kept, Game_Common.instance);
+            Assert.Single(Engine.Roots, r => r.name == "Game_Common");
+            Assert.Equal(1005, Game_Common.PlayerDataSystemManager.GetCoin());
         }
 
         [Fact]

@@ -55,7 +55,6 @@ namespace Tests
             Play.Start();
             // The speed part of car 1 at level 2 adds 10 to its maxspeed of 160.
             Game_Common.VehicleUpgradeSystemManager.UpgradeVehicleUnit(1, 1);
-            Game_Common.VehicleUpgradeSystemManager.UpgradeVehicleUnit(1, 1);
             Play.Run("click UI Root/PlayMenu/UIBtn_Drive", "click UI Root/PlayMode/UIBtn_Free");
 
             Assert.Equal(170, Car.maxspeed);
@@ -247,6 +246,10 @@ namespace Tests
             Assert.Equal(1, Game_Common.GameMaterialSystemManager.GetMaterialHave(1));
             Assert.Equal(1, Game_Common.GameMaterialSystemManager.GetMaterialHave(2));
             Assert.Equal(1, Record<Table_MC_RoadBlock>(1).CompleteTimes);
+
+            // The next run has the obstacle the continue removed.
+            Challenge(RB, "AllObstacle/Obstacle1");
+            Assert.True(Play.Shown("UI Root/MCFailContinue"));
         }
 
         [Fact]
@@ -320,6 +323,7 @@ namespace Tests
             Play.Run("drive 1", "enter " + JP + "FailFrame");
             Assert.Null(Running);
             Assert.False(Play.Shown(JP + "JoyScene"));
+            Assert.False(Play.Shown(JP + "FailFrame"));
             Assert.Equal(BaseGameplayManager.instance.VehicleSpawnPos.position.x, Car.transform.position.x);
             Assert.Equal("FAIL", Play.Text(Hud + "UI_Message/Label_Info"));
 
@@ -591,7 +595,15 @@ namespace Tests
             Assert.True(Play.Shown("UI Root/Level_Fail"));
             Assert.False(Play.Shown("UI Root/Level_Complete"));
 
-            Play.Run("click UI Root/Level_Fail/UIBtn_MainScene", "click UI Root/PlayMenu/UIBtn_Drive", "click UI Root/PlayMode/UIBtn_Free");
+            // Another challenge started in a jump level replaces it: no level panel, before or after.
+            Play.Run("click UI Root/Level_Fail/UIBtn_MainScene", "click UI Root/PlayMenu/UIBtn_Drive", "click UI Root/PlayMode/UIBtn_Level", "click UI Root/GameLevel/UIWC/Level0");
+            Challenge(RB);
+            Assert.False(Play.Shown("UI Root/Level_Fail"));
+            Assert.IsType<RoadBlockUnitCentre>(Running);
+            Pass(RB, Two);
+            Assert.False(Play.Shown("UI Root/Level_Complete"));
+
+            Play.Run("click " + Hud + "UIBtn_Pause", "click " + Pause + "UIBtn_Exit", "click UI Root/PlayMenu/UIBtn_Drive", "click UI Root/PlayMode/UIBtn_Free");
             Challenge(SP, Three);
             Assert.Equal(1, Record<Table_MC_ScenePath>(1).CompleteTimes);
             Assert.False(Play.Shown("UI Root/Level_Complete"));

@@ -337,6 +337,10 @@ namespace Tests
             WatchAd("UI Root/NoMoney/UIBtn_UAd");
             Assert.Equal(6100, Player.GetCoin());
             Assert.False(Play.Shown("UI Root/NoMoney"));
+            // Opened again, the ad button follows ad readiness again.
+            Play.Run("click UI Root/PlayerBar/UIBtn_Shop");
+            WatchAd("UI Root/NoMoney/UIBtn_UAd");
+            Assert.Equal(6200, Player.GetCoin());
             Play.Run("click UI Root/PlayerBar/UIBtn_Shop", "click UI Root/NoMoney/UIBtn_Close");
             Assert.False(Play.Shown("UI Root/NoMoney"));
             Assert.Equal(0, Engine.Errors);
