@@ -1,4 +1,4 @@
-// Gameplay jobs 12-26 (City_B and Chase) played through the host's scenes and commands, then the rules they rest on.
+// Gameplay in City_B and the chase scene, played through the host's scenes and commands, then the rules it rests on.
 using System;
 using System.IO;
 using System.Linq;
@@ -47,10 +47,10 @@ namespace Tests
             return Game_Common.DBSystemManager.GetTableList<T>().Find(r => r.ID == theID);
         }
 
-        // ============== one test per job ============== //
+        // ============== what the player does ============== //
 
         [Fact]
-        public void Job12_FreeDriveSpawnsUpgradedCarAddsDistanceAndUnlocksByDistance()
+        public void FreeDriveSpawnsUpgradedCarAddsDistanceAndUnlocksByDistance()
         {
             Play.Start();
             // The speed part of car 1 at level 2 adds 10 to its maxspeed of 160.
@@ -82,7 +82,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job13_TouchPedalRampsUpInAThirdOfASecondAndBack()
+        public void TouchPedalRampsUpInAThirdOfASecondAndBack()
         {
             City();
             RCCNGUIController gas = Play.Find("UI Root/UIBtn_Gas").GetComponent<RCCNGUIController>();
@@ -104,7 +104,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job14_TriggerOpensAskLeavingClosesItChallengeStarts()
+        public void TriggerOpensAskLeavingClosesItChallengeStarts()
         {
             City();
             Play.Run("enter " + SP + "Trigger");
@@ -124,7 +124,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job15_ScenePathInOrderWithPreviewFinishesWithAwardAndRecord()
+        public void ScenePathInOrderWithPreviewFinishesWithAwardAndRecord()
         {
             City();
             Challenge(SP);
@@ -156,7 +156,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job16_FailPausesForAnAdContinueOfFiveSecondsAndGiveUpStops()
+        public void FailPausesForAnAdContinueOfFiveSecondsAndGiveUpStops()
         {
             City();
             Challenge(SP);
@@ -184,7 +184,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job16_FailWithNoRewardedAdReadyStopsAndShowsInterstitial()
+        public void FailWithNoRewardedAdReadyStopsAndShowsInterstitial()
         {
             MobileAds.NoFill = true;
             try
@@ -208,7 +208,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job16_ContinuedChallengeIsNotContinuedAgainByALaterChallengesAd()
+        public void ContinuedChallengeIsNotContinuedAgainByALaterChallengesAd()
         {
             City();
             Challenge(SP);
@@ -223,7 +223,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job17_RoadBlockHasNoLimitObstacleFailsContinueRemovesItFinishRewards()
+        public void RoadBlockHasNoLimitObstacleFailsContinueRemovesItFinishRewards()
         {
             City();
             Challenge(RB);
@@ -253,7 +253,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job18_MountainTrafficSpawnsAheadDespawnsAtPassedMarkersAndOpensNextLevel()
+        public void MountainTrafficSpawnsAheadDespawnsAtPassedMarkersAndOpensNextLevel()
         {
             City();
             Play.Run("enter " + MT + "Trigger");
@@ -285,7 +285,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job19_OpenBridgeOpensOverItsLimitAndStopsFinishRewardsAskResetsBridge()
+        public void OpenBridgeOpensOverItsLimitAndStopsFinishRewardsAskResetsBridge()
         {
             City();
             Transform bridge = Play.Find(OB + "Bridge").transform;
@@ -310,7 +310,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job20_JoyPathShowsItsSceneFailFrameResetsCarFinishGrantsCoinsOnly()
+        public void JoyPathShowsItsSceneFailFrameResetsCarFinishGrantsCoinsOnly()
         {
             City();
             Play.Run("enter " + JP + "Trigger");
@@ -336,7 +336,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job21_PauseFreezesResumesLeavesChallengeGameOverLeavesOnlyExit()
+        public void PauseFreezesResumesLeavesChallengeGameOverLeavesOnlyExit()
         {
             City();
             Play.Run("click " + Hud + "UIBtn_Pause");
@@ -371,7 +371,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job22_LevelFromTheListEndsOnLevelCompleteWhoseButtonReturnsToMenu()
+        public void LevelFromTheListEndsOnLevelCompleteWhoseButtonReturnsToMenu()
         {
             Play.Start();
             string output = Play.Output(() =>
@@ -387,7 +387,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job23_AutoAdsCountDownShowInterstitialAndHideOnlyWhileAnAdIsReady()
+        public void AutoAdsCountDownShowInterstitialAndHideOnlyWhileAnAdIsReady()
         {
             Advertisement.NoFill = true;
             try
@@ -413,7 +413,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job24_ChaseKeyTSpawnsPlayerAndPoliceCarThatDrivesAtThePlayer()
+        public void ChaseKeyTSpawnsPlayerAndPoliceCarThatDrivesAtThePlayer()
         {
             Play.Start();
             Play.Run("scene Chase");
@@ -433,7 +433,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job25_RemovedAdsStayRemovedAcrossRestartAndStopInterstitials()
+        public void RemovedAdsStayRemovedAcrossRestartAndStopInterstitials()
         {
             string save = Play.Start();
             Assert.False(QY_AdmobManager.instance.IsRemoveAds());
@@ -450,7 +450,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job26_InfoPanelShowsTextHidesAwardsOkClosesAndHudShowsPartPopup()
+        public void InfoPanelShowsTextHidesAwardsOkClosesAndHudShowsPartPopup()
         {
             City();
             GameObject panel = new GameObject("Info");
@@ -479,7 +479,7 @@ namespace Tests
         }
     
 
-        // ============== the rules these jobs rest on ============== //
+        // ============== the rules these rest on ============== //
 
         [Fact]
         public void BestTimeKeepsTheLowerOfEachChallengeAndAskShowsMinutesSecondsMilliseconds()

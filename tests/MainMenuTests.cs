@@ -49,10 +49,10 @@ namespace Tests
             }
         }
 
-        // ============== one test per job ============== //
+        // ============== what the player does ============== //
 
         [Fact]
-        public void Job2_RestartShowsSavedCoinsCarsUpgradesAndRecords()
+        public void RestartShowsSavedCoinsCarsUpgradesAndRecords()
         {
             string folder = Play.Start();
             Materials.AddMaterialHave(1, 2);
@@ -77,7 +77,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job4_PlayMenuShowsCarOpensPanelsAndBadgesGarage()
+        public void PlayMenuShowsCarOpensPanelsAndBadgesGarage()
         {
             Play.Start();
             Assert.Equal("CarView1(Clone)", Play.Find("UI Root/ViewScene/VehiclePos/#0").name);
@@ -105,7 +105,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job5_PlayerBarCoinsBackShopPrivacyAdsAndInterstitial()
+        public void PlayerBarCoinsBackShopPrivacyAdsAndInterstitial()
         {
             string folder = null;
             Assert.DoesNotContain("Try to show admob interstitial", Play.Output(() => folder = Play.Start()));
@@ -138,7 +138,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job6_PlayModeFreeSavesClearsJumpAndLoadsCity_LevelOpensList()
+        public void PlayModeFreeSavesClearsJumpAndLoadsCity_LevelOpensList()
         {
             string folder = Play.Start();
             Play.Run("click UI Root/PlayMenu/UIBtn_Drive", "click UI Root/PlayMode/UIBtn_Level");
@@ -157,7 +157,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job7_LevelListLocksLaterLevelsAndJumpsIntoTheChallenge()
+        public void LevelListLocksLaterLevelsAndJumpsIntoTheChallenge()
         {
             string folder = Play.Start();
             Play.Run("click UI Root/PlayMenu/UIBtn_Drive", "click UI Root/PlayMode/UIBtn_Level");
@@ -191,7 +191,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job8_GarageShowsStatesUnlocksClaimsAndSelects()
+        public void GarageShowsStatesUnlocksClaimsAndSelects()
         {
             Play.Start();
             Game_Common.VehiclePartSystemManager.AddVehiclePart(8, 3);
@@ -236,7 +236,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job9_UpgradePanelShowsLevelsMaxAndBadgesAndOpensParts()
+        public void UpgradePanelShowsLevelsMaxAndBadgesAndOpensParts()
         {
             Play.Start();
             Materials.AddMaterialHave(1, 2);
@@ -258,7 +258,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job10_UnitUpgradeInstallsMaterialsAndUpgradesForCoins()
+        public void UnitUpgradeInstallsMaterialsAndUpgradesForCoins()
         {
             Play.Start();
             Materials.AddMaterialHave(2, 2);
@@ -315,7 +315,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job11_CoinShopListsPacksStoreDeclinesAdPaysCloseHides()
+        public void CoinShopListsPacksStoreDeclinesAdPaysCloseHides()
         {
             Play.Start();
             Play.Run("click UI Root/PlayerBar/UIBtn_Shop");
@@ -346,7 +346,7 @@ namespace Tests
             Assert.Equal(0, Engine.Errors);
         }
 
-        // ============== the rules these jobs rest on ============== //
+        // ============== the rules these rest on ============== //
 
         [Fact]
         public void UnlockConditionsNeedEverySlotMet()
