@@ -27,7 +27,7 @@ namespace BrinoTia.Host
             Engine.RegisterScene(LevelStream.PreAll_SceneName, PreAll);
             Engine.RegisterScene(LevelStream.Loading_SceneName, Loading);
             Engine.RegisterScene(LevelStream.MainScreen_SceneName, MainScene);
-            Engine.RegisterScene(LevelStream.City_A_SceneName, () => City(false));
+            Engine.RegisterScene(LevelStream.City_B_SceneName, () => City(false));
             Engine.RegisterScene(Chase_SceneName, () => City(true));
             Engine.Build(() =>
             {

@@ -36,7 +36,7 @@ namespace BrinoTia
 				Table_MC_ScenePath theDBData = theList.Find(data => data.ID == MCID);
                 MCTrigger = theTrigger;
 				UIGO_GameplayUI_Manager.instance.UIGO_GP_MiniChallengeAsk_Manager.MCCentre = this;
-				UIGO_GameplayUI_Manager.instance.UIGO_GP_MiniChallengeAsk_Manager.SetTile(Game_Common.UnlockConditionSystemManager.GetUnlockConditionDescName(MCType) + " " + MCID );
+				UIGO_GameplayUI_Manager.instance.UIGO_GP_MiniChallengeAsk_Manager.SetTitle(Game_Common.UnlockConditionSystemManager.GetUnlockConditionDescName(MCType) + " " + MCID );
 				if(null == theDBData)
 				{
 					UIGO_GameplayUI_Manager.instance.UIGO_GP_MiniChallengeAsk_Manager.SetBest("--");

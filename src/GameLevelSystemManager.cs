@@ -174,7 +174,7 @@ namespace BrinoTia
             // Level ID 0 is sent when the challenge is not in the level table.
             QY_UnityAnalytics.GameLevelStart(GameLevelID, Game_Common.PlayerDataSystemManager.GetCurrentVehicleID());
 
-            LevelStream.LoadLevel(LevelStream.City_A_SceneName, false);
+            LevelStream.LoadLevel(LevelStream.City_B_SceneName, false);
         }
 
         #region 进度查询枚举

@@ -14,10 +14,7 @@ namespace BrinoTia
         public static string PreAll_SceneName = "PreAll";
         public static string MainScreen_SceneName = "MainScene";
         public static string Loading_SceneName = "Loading";
-        /// <summary>
-        /// City_A_SceneName points at the scene "City_B".
-        /// </summary>
-        public static string City_A_SceneName = "City_B";
+        public static string City_B_SceneName = "City_B";
 
         /// <summary>
         /// Kept static so the name survives the switch to the Loading scene, where the new instance

@@ -25,7 +25,7 @@ namespace BrinoTia
             UIEventListener.Get(UIBtn_Challenge.gameObject).onClick += Btn_Challenge_OnClick;
         }
 
-        public void SetTile(string theStr)
+        public void SetTitle(string theStr)
         {
             UILabel_Title.text = theStr;
         }

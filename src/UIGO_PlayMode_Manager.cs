@@ -31,7 +31,7 @@ namespace BrinoTia
             // Clearing JumpLevel tells the city scene this is free driving rather than a jump to a
             // chosen level.
             Game_Common.GameLevelSystemManager.JumpLevel = null;
-            LevelStream.LoadLevel(LevelStream.City_A_SceneName, false);
+            LevelStream.LoadLevel(LevelStream.City_B_SceneName, false);
         }
 
         private void Btn_Level_OnClick(GameObject theGO)
