@@ -65,7 +65,7 @@ namespace BrinoTia.Host
             go.AddComponent<VehiclePartSystemManager>();
             go.AddComponent<UnlockConditionSystemManager>();
             VehicleUpgradeSystemManager upgrade = go.AddComponent<VehicleUpgradeSystemManager>();
-            upgrade.VPDParam = new VehicleUpgradeSystemManager.VehiclePerformanceDisaplyParam { Param_A = 1f, Param_B = 0.1f, Param_C = 0.05f };
+            upgrade.VPDParam = new VehicleUpgradeSystemManager.VehiclePerformanceDisplayParam { Param_A = 1f, Param_B = 0.1f, Param_C = 0.05f };
             go.AddComponent<GameMaterialSystemManager>();
             go.AddComponent<GameLevelSystemManager>();
             go.AddComponent<AnyNewSystemManager>();

@@ -54,7 +54,7 @@ namespace BrinoTia
                     continue;
                 }
 
-                if (UpgradeManager.IsCanVehicleUnitUpgarde(theVehicleID, UnitPos))
+                if (UpgradeManager.IsCanVehicleUnitUpgrade(theVehicleID, UnitPos))
                 {
                     VehicleUnitUPInfo UPInfo = new VehicleUnitUPInfo();
                     UPInfo.VehicleID = theVehicleID;
@@ -63,13 +63,13 @@ namespace BrinoTia
                 }
 
                 DataManager.DataSetPZB_UnitUpgradeCost Cost = UpgradeManager.GetDataSetPZB_UnitUpgradeCost(UpgradeManager.GetPZB_VehicleUnit(UnitInfo.UnitID).UpCostID);
-                for (int MaterialPos = 1; MaterialPos <= VehicleUpgradeSystemManager.DEF_VehicleUnitMaterilCount; MaterialPos++)
+                for (int MaterialPos = 1; MaterialPos <= VehicleUpgradeSystemManager.DEF_VehicleUnitMaterialCount; MaterialPos++)
                 {
                     int MaterialID;
                     int MaterialNum;
                     Cost.GetMaterialIDAndNum(MaterialPos, out MaterialID, out MaterialNum);
-                    if (GameMaterialSystemManager.DEF_InvalidMaterilID != MaterialID
-                        && !UpgradeManager.IsVehicleUnitSingleMaterilFullInstall(theVehicleID, UnitPos, UnitInfo.UnitID, MaterialPos)
+                    if (GameMaterialSystemManager.DEF_InvalidMaterialID != MaterialID
+                        && !UpgradeManager.IsVehicleUnitSingleMaterialFullInstall(theVehicleID, UnitPos, UnitInfo.UnitID, MaterialPos)
                         && MaterialNum <= Game_Common.GameMaterialSystemManager.GetMaterialHave(MaterialID))
                     {
                         VehicleUnitMaterialInstallInfo InstallInfo = new VehicleUnitMaterialInstallInfo();

@@ -11,7 +11,7 @@ namespace BrinoTia
         /// <summary>
         /// 0 marks no material, since material IDs start at 1.
         /// </summary>
-        public static int DEF_InvalidMaterilID = 0;
+        public static int DEF_InvalidMaterialID = 0;
 
         #region 数据库
 

@@ -75,7 +75,7 @@ namespace BrinoTia
             {
                 InitMaterialItem(i);
             }
-            if (Game_Common.VehicleUpgradeSystemManager.IsCanVehicleUnitUpgarde(UpgradeVehicleID, VehicleUnitPos))
+            if (Game_Common.VehicleUpgradeSystemManager.IsCanVehicleUnitUpgrade(UpgradeVehicleID, VehicleUnitPos))
             {
                 MaterialInfoGO.gameObject.SetActive(false);
                 SetUnitUpgradeBtn(true);
@@ -98,7 +98,7 @@ namespace BrinoTia
         {
             MaterialInfoGO.gameObject.SetActive(false);
             SetNew_ClearAll();
-            if (Game_Common.VehicleUpgradeSystemManager.IsCanVehicleUnitUpgarde(UpgradeVehicleID, VehicleUnitPos))
+            if (Game_Common.VehicleUpgradeSystemManager.IsCanVehicleUnitUpgrade(UpgradeVehicleID, VehicleUnitPos))
             {
                 MaterialInfoGO.gameObject.SetActive(false);
                 SetUnitUpgradeBtn(true);
@@ -121,13 +121,13 @@ namespace BrinoTia
 
         private void SetMaterialItem(int theIndex)
         {
-            int tMaterilID = GameMaterialSystemManager.DEF_InvalidMaterilID;
-            int tMaterilNum = 0;
+            int tMaterialID = GameMaterialSystemManager.DEF_InvalidMaterialID;
+            int tMaterialNum = 0;
             // The cost data uses 1-based slot positions while MaterialItemArray is 0-based, so the
             // slot at index 0 reads position 1.
-            DSPZB_UUC.GetMaterialIDAndNum(theIndex + 1, out tMaterilID, out tMaterilNum);
+            DSPZB_UUC.GetMaterialIDAndNum(theIndex + 1, out tMaterialID, out tMaterialNum);
             // Slots with no material in the cost data are hidden.
-            if (GameMaterialSystemManager.DEF_InvalidMaterilID == tMaterilID)
+            if (GameMaterialSystemManager.DEF_InvalidMaterialID == tMaterialID)
             {
                 MaterialItemArray[theIndex].gameObject.SetActive(false);
             }
@@ -137,10 +137,10 @@ namespace BrinoTia
                 var tSprite = MaterialItemArray[theIndex].Find("Sprite").GetComponent<UISprite>();
                 var tNumLabel = MaterialItemArray[theIndex].Find("Label").GetComponent<UILabel>();
 
-                var tPZB_GM = Game_Common.GameMaterialSystemManager.GetPZB_GameMaterial(tMaterilID);
+                var tPZB_GM = Game_Common.GameMaterialSystemManager.GetPZB_GameMaterial(tMaterialID);
                 // A slot counts as fitted once the installed count reaches the required number;
                 // its click is removed so it cannot be fitted twice.
-                if (tMaterilNum <= Game_Common.VehicleUpgradeSystemManager.GetVehicleUnitMaterialInstallNum(UpgradeVehicleID, VehicleUnitPos, theIndex + 1))//已安装
+                if (tMaterialNum <= Game_Common.VehicleUpgradeSystemManager.GetVehicleUnitMaterialInstallNum(UpgradeVehicleID, VehicleUnitPos, theIndex + 1))//已安装
                 {
                     tNumLabel.color = Color.white;
                     tUnInstall.SetActive(false);
@@ -153,13 +153,13 @@ namespace BrinoTia
                     UIEventListener.Get(MaterialItemArray[theIndex].gameObject).onClick = Btn_MaterialItem_OnClick;
                     // The install badge appears only when the player already holds enough of the
                     // material.
-                    if (tMaterilNum <= Game_Common.GameMaterialSystemManager.GetMaterialHave(tMaterilID))
+                    if (tMaterialNum <= Game_Common.GameMaterialSystemManager.GetMaterialHave(tMaterialID))
                     {
-                        SetNew_MaterialInStall(theIndex);//NEW标签：安装配件
+                        SetNew_MaterialInstall(theIndex);//NEW标签：安装配件
                     }
                 }
                 tSprite.spriteName = tPZB_GM.ImageStr;
-                tNumLabel.text = "x " + tMaterilNum;
+                tNumLabel.text = "x " + tMaterialNum;
                 MaterialItemArray[theIndex].gameObject.SetActive(true);
             }
         }
@@ -170,16 +170,16 @@ namespace BrinoTia
         /// <param name="thePos"></param>
         private void SetMaterialInfo(int thePos)
         {
-            int tMaterilID = GameMaterialSystemManager.DEF_InvalidMaterilID;
-            int tMaterilNum = 0;
+            int tMaterialID = GameMaterialSystemManager.DEF_InvalidMaterialID;
+            int tMaterialNum = 0;
             // thePos is the 1-based slot position, not the array index.
-            DSPZB_UUC.GetMaterialIDAndNum(thePos, out tMaterilID, out tMaterilNum);
+            DSPZB_UUC.GetMaterialIDAndNum(thePos, out tMaterialID, out tMaterialNum);
             string tHaveNumStr;
-            tHaveNumStr = string.Empty + Game_Common.GameMaterialSystemManager.GetMaterialHave(tMaterilID);
+            tHaveNumStr = string.Empty + Game_Common.GameMaterialSystemManager.GetMaterialHave(tMaterialID);
             UILabel_MaterialHaveNum.text = tHaveNumStr;
-            if (GameMaterialSystemManager.DEF_InvalidMaterilID != tMaterilID)
+            if (GameMaterialSystemManager.DEF_InvalidMaterialID != tMaterialID)
             {
-                List<GameMaterialSystemManager.MaterialFindInfo> tMFIList = Game_Common.GameMaterialSystemManager.GetMaterialFindInfoList(tMaterilID);
+                List<GameMaterialSystemManager.MaterialFindInfo> tMFIList = Game_Common.GameMaterialSystemManager.GetMaterialFindInfoList(tMaterialID);
                 for (int i = 0; i < tMFIList.Count; i++)
                 {
                     SetMaterialFindWay(i, tMFIList[i]);
@@ -192,7 +192,7 @@ namespace BrinoTia
                     MaterialFindArray[i].gameObject.SetActive(false);
                 }
             }
-            if (tMaterilNum <= Game_Common.GameMaterialSystemManager.GetMaterialHave(tMaterilID))
+            if (tMaterialNum <= Game_Common.GameMaterialSystemManager.GetMaterialHave(tMaterialID))
             {
                 UIBtn_InstallMaterial.gameObject.SetActive(true);
             }
@@ -202,7 +202,7 @@ namespace BrinoTia
             }
             // Position, material ID and count are stored on the install button for its click
             // handler to read back.
-            UIBtn_InstallMaterial.transform.GetComponent<UIGO_Param>().ParamArray = new string[] { thePos.ToString(), tMaterilID.ToString(), tMaterilNum.ToString() };
+            UIBtn_InstallMaterial.transform.GetComponent<UIGO_Param>().ParamArray = new string[] { thePos.ToString(), tMaterialID.ToString(), tMaterialNum.ToString() };
         }
 
         private void SetMaterialFindWay(int theIndex, GameMaterialSystemManager.MaterialFindInfo theMFI)
@@ -237,13 +237,13 @@ namespace BrinoTia
         private void Btn_InstallMaterial_OnClick(GameObject theGO)
         {
             int tPos = int.Parse(theGO.GetComponent<UIGO_Param>().ParamArray[0]);
-            int tMaterilID = int.Parse(theGO.GetComponent<UIGO_Param>().ParamArray[1]);
-            int tMaterilNum = int.Parse(theGO.GetComponent<UIGO_Param>().ParamArray[2]);
+            int tMaterialID = int.Parse(theGO.GetComponent<UIGO_Param>().ParamArray[1]);
+            int tMaterialNum = int.Parse(theGO.GetComponent<UIGO_Param>().ParamArray[2]);
             // The material is only fitted if SpendMaterialHave succeeds; on failure the panel
             // stays as it is.
-            if (Game_Common.GameMaterialSystemManager.SpendMaterialHave(tMaterilID, tMaterilNum))
+            if (Game_Common.GameMaterialSystemManager.SpendMaterialHave(tMaterialID, tMaterialNum))
             {
-                Game_Common.VehicleUpgradeSystemManager.InstallVehicleUnitMaterial(UpgradeVehicleID, VehicleUnitPos, tPos, tMaterilNum);
+                Game_Common.VehicleUpgradeSystemManager.InstallVehicleUnitMaterial(UpgradeVehicleID, VehicleUnitPos, tPos, tMaterialNum);
                 SetMaterialItem(tPos - 1);
                 MaterialInfoGO.gameObject.SetActive(false);
                 SetPanel();
@@ -296,7 +296,7 @@ namespace BrinoTia
             }
         }
 
-        private void SetNew_MaterialInStall(int theIndex)
+        private void SetNew_MaterialInstall(int theIndex)
         {
             // theIndex is the slot's place in MaterialItemArray; the badge goes on that slot.
             MaterialItemArray[theIndex].gameObject.SendMessage("SwitchNewGO", true, SendMessageOptions.DontRequireReceiver);

@@ -20,7 +20,7 @@ namespace BrinoTia
         /// <summary>
         /// Each unit needs up to three materials; material positions run 1..3.
         /// </summary>
-        public static int DEF_VehicleUnitMaterilCount = 3;
+        public static int DEF_VehicleUnitMaterialCount = 3;
         /// <summary>
         /// These invalid IDs are left at the int default of 0, so ID 0 marks "no unit", "no cost"
         /// and "no improvement".
@@ -42,7 +42,7 @@ namespace BrinoTia
         /* 変数の役目
         /**************************************************************/
         #region
-        public VehiclePerformanceDisaplyParam VPDParam;
+        public VehiclePerformanceDisplayParam VPDParam;
         #endregion
 
         /**************************************************************/
@@ -80,11 +80,11 @@ namespace BrinoTia
             }
             
             int theKey = Table_VehicleUnitUpgrade.GetPKey(theVehicleID, thePos);
-            Table_VehicleUnitUpgrade theTabable = Table_VehicleUnitUpgradeList.Find(delegate(Table_VehicleUnitUpgrade data) { return data.PKey == theKey; });
+            Table_VehicleUnitUpgrade theTable = Table_VehicleUnitUpgradeList.Find(delegate(Table_VehicleUnitUpgrade data) { return data.PKey == theKey; });
             
             // theVehicleID is used as a 1-based index here; an out-of-range vehicle ID throws.
             DataManager.PZB_VehicleInitUnitConfig theVIUC = GetPZB_VehicleInitUnitConfig(theVehicleID);
-            if (theTabable == null)
+            if (theTable == null)
             {
                 tmpInfo.UnitLv = 1;
                 // The unit ID depends on both the position and the level, so each level can map to
@@ -94,7 +94,7 @@ namespace BrinoTia
             }
             else
 	        {
-                tmpInfo.UnitLv = theTabable.UnitLv;
+                tmpInfo.UnitLv = theTable.UnitLv;
                 tmpInfo.UnitID = theVIUC.GetPosUnitID( thePos, tmpInfo.UnitLv );
                 return tmpInfo;
 	        }
@@ -104,19 +104,19 @@ namespace BrinoTia
             // The key combines vehicle and unit position, so each vehicle has its own row per
             // slot.
             int theKey = Table_VehicleUnitUpgrade.GetPKey(theVehicleID, theUnitPos);
-            Table_VehicleUnitUpgrade theTabable = Table_VehicleUnitUpgradeList.Find(delegate (Table_VehicleUnitUpgrade data) { return data.PKey == theKey; });
-            if (theTabable == null)
+            Table_VehicleUnitUpgrade theTable = Table_VehicleUnitUpgradeList.Find(delegate (Table_VehicleUnitUpgrade data) { return data.PKey == theKey; });
+            if (theTable == null)
                 return 0;
             else
-                return theTabable.GetMaterialNumByPos(theMaterialPos);
+                return theTable.GetMaterialNumByPos(theMaterialPos);
         }
         /// <summary>
         /// Full means the installed count is at least the required count. Slots whose cost names no
         /// material always count as full.
         /// </summary>
-        public bool IsVehicleUnitSingleMaterilFullInstall( int theVehicleID, int theUnitPos, int theUnitID, int theMaterialPos )
+        public bool IsVehicleUnitSingleMaterialFullInstall( int theVehicleID, int theUnitPos, int theUnitID, int theMaterialPos )
         {
-            int theMaterialID = GameMaterialSystemManager.DEF_InvalidMaterilID;
+            int theMaterialID = GameMaterialSystemManager.DEF_InvalidMaterialID;
             int theMaterialNum = 0;
 
             DataManager.PZB_VehicleUnit theVehicleUnit = GetPZB_VehicleUnit(theUnitID);
@@ -126,7 +126,7 @@ namespace BrinoTia
             int theInstallNum = GetVehicleUnitMaterialInstallNum(theVehicleID, theUnitPos, theMaterialPos);
             theUCD.GetMaterialIDAndNum(theMaterialPos, out theMaterialID, out theMaterialNum);
             
-            if (GameMaterialSystemManager.DEF_InvalidMaterilID != theMaterialID)
+            if (GameMaterialSystemManager.DEF_InvalidMaterialID != theMaterialID)
                 return theMaterialNum > theInstallNum ? false : true;
             else
                 return true;   
@@ -138,35 +138,35 @@ namespace BrinoTia
         public void InstallVehicleUnitMaterial( int theVehicleID, int theUnitPos, int theMaterialPos, int theMaterialNum)
         {
             int theKey = Table_VehicleUnitUpgrade.GetPKey(theVehicleID, theUnitPos);
-            Table_VehicleUnitUpgrade theTabable = Table_VehicleUnitUpgradeList.Find(delegate(Table_VehicleUnitUpgrade data) { return data.PKey == theKey; });
-            if (theTabable == null)
+            Table_VehicleUnitUpgrade theTable = Table_VehicleUnitUpgradeList.Find(delegate(Table_VehicleUnitUpgrade data) { return data.PKey == theKey; });
+            if (theTable == null)
             {
-                theTabable = new Table_VehicleUnitUpgrade();
-                theTabable.PKey = Table_VehicleUnitUpgrade.GetPKey(theVehicleID, theUnitPos);
+                theTable = new Table_VehicleUnitUpgrade();
+                theTable.PKey = Table_VehicleUnitUpgrade.GetPKey(theVehicleID, theUnitPos);
                 // A new row starts at level 1, matching what GetVehicleUnitInfoByPos reports for a
                 // missing row.
-                theTabable.UnitLv = 1;
-                theTabable.SetMaterialNumByPos(theMaterialNum, theMaterialPos);
-                Table_VehicleUnitUpgradeList.Add(theTabable);
-                Game_Common.DBSystemManager.CacheInsert<Table_VehicleUnitUpgrade>(theTabable);
+                theTable.UnitLv = 1;
+                theTable.SetMaterialNumByPos(theMaterialNum, theMaterialPos);
+                Table_VehicleUnitUpgradeList.Add(theTable);
+                Game_Common.DBSystemManager.CacheInsert<Table_VehicleUnitUpgrade>(theTable);
             }
             else
             {
-                theTabable.SetMaterialNumByPos(theMaterialNum, theMaterialPos);
-                Game_Common.DBSystemManager.CacheUpdate<Table_VehicleUnitUpgrade>(theTabable);
+                theTable.SetMaterialNumByPos(theMaterialNum, theMaterialPos);
+                Game_Common.DBSystemManager.CacheUpdate<Table_VehicleUnitUpgrade>(theTable);
             }
         }
         // ユニット材料確認
-        public bool IsCanVehicleUnitUpgarde(int theVehicleID, int theUnitPos )
+        public bool IsCanVehicleUnitUpgrade(int theVehicleID, int theUnitPos )
         {
             VehicleUnitInfo theInfo = GetVehicleUnitInfoByPos(theVehicleID, theUnitPos);
             // An invalid position always reports true, since the material check is skipped.
             if (theInfo.UnitID != DEF_InvalidUnitID)
             {
                 // Material positions are 1-based, hence tmpLoop + 1.
-                for (int tmpLoop = 0; tmpLoop < DEF_VehicleUnitMaterilCount; tmpLoop++)
+                for (int tmpLoop = 0; tmpLoop < DEF_VehicleUnitMaterialCount; tmpLoop++)
                 {
-                    if (!IsVehicleUnitSingleMaterilFullInstall(theVehicleID, theUnitPos, theInfo.UnitID, tmpLoop + 1))
+                    if (!IsVehicleUnitSingleMaterialFullInstall(theVehicleID, theUnitPos, theInfo.UnitID, tmpLoop + 1))
                         return false;
                 }
             }
@@ -183,23 +183,23 @@ namespace BrinoTia
             if (DEF_InvalidUnitID != theUnitID)
             {
                 int theKey = Table_VehicleUnitUpgrade.GetPKey(theVehicleID, theUnitPos);
-                Table_VehicleUnitUpgrade theTabable = Table_VehicleUnitUpgradeList.Find(delegate(Table_VehicleUnitUpgrade data) { return data.PKey == theKey; });
+                Table_VehicleUnitUpgrade theTable = Table_VehicleUnitUpgradeList.Find(delegate(Table_VehicleUnitUpgrade data) { return data.PKey == theKey; });
                 // With no row the unit is at level 1, so the new row is stored at the next level.
-                if (theTabable == null)
+                if (theTable == null)
                 {
-                    theTabable = new Table_VehicleUnitUpgrade();
-                    theTabable.PKey = Table_VehicleUnitUpgrade.GetPKey(theVehicleID, theUnitPos);
-                    theTabable.UnitLv = theInfo.UnitLv + 1;
-                    Table_VehicleUnitUpgradeList.Add(theTabable);
-                    Game_Common.DBSystemManager.CacheInsert<Table_VehicleUnitUpgrade>(theTabable);
+                    theTable = new Table_VehicleUnitUpgrade();
+                    theTable.PKey = Table_VehicleUnitUpgrade.GetPKey(theVehicleID, theUnitPos);
+                    theTable.UnitLv = theInfo.UnitLv + 1;
+                    Table_VehicleUnitUpgradeList.Add(theTable);
+                    Game_Common.DBSystemManager.CacheInsert<Table_VehicleUnitUpgrade>(theTable);
                 }
                 else
                 {
-                    theTabable.UnitLv += 1;
+                    theTable.UnitLv += 1;
                     // Installed materials are cleared on level up, so the next level's costs start
                     // from zero.
-                    theTabable.ResetMaterialNumList();
-                    Game_Common.DBSystemManager.CacheUpdate<Table_VehicleUnitUpgrade>(theTabable);
+                    theTable.ResetMaterialNumList();
+                    Game_Common.DBSystemManager.CacheUpdate<Table_VehicleUnitUpgrade>(theTable);
                 }
             }
         }
@@ -256,7 +256,7 @@ namespace BrinoTia
         /// Serializable so the three display scale factors can be set in the Inspector.
         /// </summary>
         [System.Serializable]
-        public class VehiclePerformanceDisaplyParam
+        public class VehiclePerformanceDisplayParam
         {
             public float Param_A;
             public float Param_B;

@@ -421,20 +421,20 @@ namespace Tests
             VehicleUpgradeSystemManager upgrade = Game_Common.VehicleUpgradeSystemManager;
             AnyNewSystemManager news = Game_Common.AnyNewSystemManager;
             upgrade.InstallVehicleUnitMaterial(1, 1, 1, 2);
-            Assert.False(upgrade.IsCanVehicleUnitUpgarde(1, 1));
+            Assert.False(upgrade.IsCanVehicleUnitUpgrade(1, 1));
             Materials.AddMaterialHave(2, 1);
             news.NewVehicleUpgrade(1);
             Assert.Equal(new[] { "1 2", "3 2" }, news.CanVehicleUnitMaterialInstallList.Select(i => i.UnitPos + " " + i.MaterialPos));
             Assert.Empty(news.CanVehicleUnitUPList);
 
             upgrade.InstallVehicleUnitMaterial(1, 1, 2, 1);
-            Assert.True(upgrade.IsCanVehicleUnitUpgarde(1, 1));
+            Assert.True(upgrade.IsCanVehicleUnitUpgrade(1, 1));
             news.NewVehicleUpgrade(1);
             Assert.Equal(new[] { 1 }, news.CanVehicleUnitUPList.Select(i => i.UnitPos));
             upgrade.UpgradeVehicleUnit(1, 1);
             Assert.Equal(2, upgrade.GetVehicleUnitInfoByPos(1, 1).UnitLv);
             Assert.Equal(0, upgrade.GetVehicleUnitMaterialInstallNum(1, 1, 1));
-            Assert.False(upgrade.IsCanVehicleUnitUpgarde(1, 1));
+            Assert.False(upgrade.IsCanVehicleUnitUpgrade(1, 1));
 
             // Level 3 is part 1's max; the bonuses of every level reached add up (+10 at 2 and at 3).
             upgrade.UpgradeVehicleUnit(1, 1);
