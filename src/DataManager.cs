@@ -319,13 +319,13 @@ namespace BrinoTia
             public int GetPosUnitID(int thePos, int theLv)
             {
                 string UnitIDList = GetUnitIDList(thePos);
-                string[] TempABC = UnitIDList.Split(',');
+                string[] UnitIDArray = UnitIDList.Split(',');
                 // With "11,12,13", levels 1..3 are valid and level 4 falls through to the invalid
                 // ID.
-                if (TempABC.Length >= theLv && 1 <= theLv)
+                if (UnitIDArray.Length >= theLv && 1 <= theLv)
                 {
                     // A non-numeric entry in the list throws here.
-                    return int.Parse(TempABC[theLv-1]);
+                    return int.Parse(UnitIDArray[theLv-1]);
                 }
 
                 return VehicleUpgradeSystemManager.DEF_InvalidUnitID;
@@ -338,8 +338,8 @@ namespace BrinoTia
             public int GetPosUnitMaxLv(int thePos)
             {
                 string UnitIDList = GetUnitIDList(thePos);
-                string[] TempABC = UnitIDList.Split(',');
-                return TempABC.Length;
+                string[] UnitIDArray = UnitIDList.Split(',');
+                return UnitIDArray.Length;
             }
 
             /// <summary>

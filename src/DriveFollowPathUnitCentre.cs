@@ -94,11 +94,11 @@ namespace BrinoTia
         {
 			List<Table_MC_ScenePath> theList = Game_Common.DBSystemManager.GetTableList<Table_MC_ScenePath>();
 			Table_MC_ScenePath theDBData = theList.Find(data => data.ID == MCID);
-			Dictionary<int,int> AwardBtItemDict = Game_Common.GameLevelSystemManager.GetLevelMaterialAwardDict(MCType.ToString(), MCID);
+			Dictionary<int,int> AwardMaterialDict = Game_Common.GameLevelSystemManager.GetLevelMaterialAwardDict(MCType.ToString(), MCID);
 			// Rewards are granted before the record is written.
 			Game_Common.PlayerDataSystemManager.AddCoin(AwardCoin);
-			Game_Common.GameMaterialSystemManager.AddMaterialHaveFromDict(AwardBtItemDict);
-			UIGO_GameplayUI_Manager.instance.UIGO_GP_VehicleController_Manager.ChallengeAward(AwardCoin, AwardBtItemDict);
+			Game_Common.GameMaterialSystemManager.AddMaterialHaveFromDict(AwardMaterialDict);
+			UIGO_GameplayUI_Manager.instance.UIGO_GP_VehicleController_Manager.ChallengeAward(AwardCoin, AwardMaterialDict);
 			CompleteDateTime = System.DateTime.Now; 
 			if(null == theDBData)
 			{

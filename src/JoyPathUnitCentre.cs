@@ -92,9 +92,9 @@ namespace BrinoTia
         protected override void CompleteChallenge()
         {
 			// An empty award dictionary keeps the award call signature while granting coins only.
-			Dictionary<int,int> AwardBtItemDict = new Dictionary<int,int>();
+			Dictionary<int,int> AwardMaterialDict = new Dictionary<int,int>();
 			Game_Common.PlayerDataSystemManager.AddCoin(AwardCoin);
-			UIGO_GameplayUI_Manager.instance.UIGO_GP_VehicleController_Manager.ChallengeAward(AwardCoin, AwardBtItemDict);
+			UIGO_GameplayUI_Manager.instance.UIGO_GP_VehicleController_Manager.ChallengeAward(AwardCoin, AwardMaterialDict);
 			CompleteDateTime = System.DateTime.Now; 
 			StopCountDown();
 			base.CompleteChallenge();

@@ -246,16 +246,16 @@ namespace BrinoTia
 		
 		private bool IsAIVehicleFull()
 		{
-			int cashNum = 0;
+			int activeNum = 0;
 			for(int i = 0; i < AIVehicleGOList.Count; ++i)
 			{
 				if(AIVehicleGOList[i].activeInHierarchy)
 				{
-					cashNum += 1;
+					activeNum += 1;
 				}
 			}
 			// Caps live AI traffic at 30 active cars; inactive pooled cars do not count.
-			return (30 <= cashNum);
+			return (30 <= activeNum);
 		}
 		
 		private void RandomSpawnAIVehicle()

@@ -12,12 +12,12 @@ namespace BrinoTia
     public class SaveLoadSystemManager : MonoBehaviour
     {
         public static bool IsSaving = false;
-        public static int SaveCashTimes = 0;
+        public static int SaveCacheTimes = 0;
         
         public static void ClearSave()
         {
             IsSaving = false;
-            SaveCashTimes = 0;
+            SaveCacheTimes = 0;
         }
         
         public void SaveGame()
@@ -28,7 +28,7 @@ namespace BrinoTia
                 return;
             }
             
-            SaveCashTimes = 0;
+            SaveCacheTimes = 0;
 		
 			// The player row has to be cached before the thread starts, or the save leaves out the
 			// latest coin and vehicle data.
@@ -44,7 +44,7 @@ namespace BrinoTia
 			catch(SQLiteException theSQLiteException){
 				Debug.LogError(theSQLiteException);
 				// Marks the failure before rethrowing; the rethrow ends the save thread.
-				SaveCashTimes = 2;
+				SaveCacheTimes = 2;
 				throw theSQLiteException;
 			}	
 		}
@@ -53,7 +53,7 @@ namespace BrinoTia
         {
         }
         
-        private void SaveCash()
+        private void SaveCache()
         {
         }
     }

@@ -54,19 +54,19 @@ namespace BrinoTia
         {
             // The police car is always vehicle ID 3.
             int theCarID = 3;
-            GameObject mainCar = Game_Common.VehicleSystemManager.GenerateVehicle(theCarID);
+            GameObject policeCar = Game_Common.VehicleSystemManager.GenerateVehicle(theCarID);
 
             // Placed 5 units back on both X and Z from the player's spawn point, so the two cars
             // do not overlap.
-            mainCar.transform.position = VehicleSpawnPos.position - new Vector3(5, 0, 5);
+            policeCar.transform.position = VehicleSpawnPos.position - new Vector3(5, 0, 5);
 
             // The AI is added and initialised before the engine starts, so the car is driven as
             // soon as it can move.
-            PoliceVehicleAI tempAI = mainCar.AddComponent<PoliceVehicleAI>();
+            PoliceVehicleAI tempAI = policeCar.AddComponent<PoliceVehicleAI>();
             tempAI.Init();
 
-            mainCar.GetComponent<RCCCarControllerV2>().canControl = true;
-            mainCar.GetComponent<RCCCarControllerV2>().KillOrStartEngine();
+            policeCar.GetComponent<RCCCarControllerV2>().canControl = true;
+            policeCar.GetComponent<RCCCarControllerV2>().KillOrStartEngine();
         }
 
         void GeneratePlayerWayPoint()

@@ -66,22 +66,22 @@ namespace BrinoTia
             DataManager.PZB_GameLevelData tempLevelData = Game_Common.GameLevelSystemManager.GetPZB_GameLevelData(tempLevelID);
 
             UILabel tempLabel = theGO.transform.Find("Label").GetComponent<UILabel>();
-            UI2DSprite tempI2DSprite = theGO.transform.Find("2D Sprite").GetComponent<UI2DSprite>();
+            UI2DSprite temp2DSprite = theGO.transform.Find("2D Sprite").GetComponent<UI2DSprite>();
             GameObject tempLock = theGO.transform.Find("Sprite_Lock").gameObject;
 
             if (tempLevelID <= AvailableLevelID)
             {
                 tempLabel.text = "" + tempLevelID;
-                tempI2DSprite.sprite2D = GetSpriteIcon(tempLevelData.MCType);
+                temp2DSprite.sprite2D = GetSpriteIcon(tempLevelData.MCType);
 
                 tempLabel.gameObject.SetActive(true);
-                tempI2DSprite.gameObject.SetActive(true);
+                temp2DSprite.gameObject.SetActive(true);
                 tempLock.SetActive(false);
             }
             else
             {
                 tempLabel.gameObject.SetActive(false);
-                tempI2DSprite.gameObject.SetActive(false);
+                temp2DSprite.gameObject.SetActive(false);
                 tempLock.SetActive(true);
             }
 
