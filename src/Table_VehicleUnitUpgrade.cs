@@ -51,7 +51,7 @@ namespace BrinoTia
         {
             List<int> ReturnList = new List<int>();
 
-            for( int Index=1; Index<=3; Index++ )
+            for( int Index=1; Index<=VehicleUpgradeSystemManager.DEF_VehicleUnitMaterialCount; Index++ )
             {
                 ReturnList.Add(GetMaterialNumByPos(Index));
             }
