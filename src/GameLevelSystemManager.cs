@@ -29,8 +29,6 @@ namespace BrinoTia
         /// </summary>
         void InitLevelMaterialAward()
         {
-            // This count is never used inside the method.
-            int GameLevelCount = GetGameLevelCount();
             int ItemCount = Game_Common.DataManager.PZB_GameMaterial_Array.Length;
             MCMaterialAwardDict = new Dictionary<string, List<int>>();
 

@@ -73,7 +73,7 @@ namespace BrinoTia
         public void ShowInstantMessage(string theInfo)
         {
             // A new copy is made for each message. The item destroys itself after its VisualTime.
-            GameObject tempMsg = (GameObject)Instantiate(Prefab_InstantMessage);
+            GameObject tempMsg = Instantiate(Prefab_InstantMessage);
             tempMsg.GetComponent<UIItem_InstantMessage>().SetMessage(theInfo);
             // Reparented under this HUD, then position reset to the centre and scale reset to 1,
             // so it shows at HUD size.

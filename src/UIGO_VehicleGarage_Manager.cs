@@ -128,7 +128,6 @@ namespace BrinoTia
         /// <param name="theVehicleID"></param>
         private void SetLockContent(int theVehicleID)
         {
-            int tHaveKM = Game_Common.VehicleSystemManager.GetUnlockVehicleKM(theVehicleID);
             DataManager.PZB_VehicleData tPZB_VD = Game_Common.VehicleSystemManager.Get_PZB_VehicleData(theVehicleID);
 
             List<UnlockConditionSystemManager.UnlockConditionInfo> tUCIList = Game_Common.UnlockConditionSystemManager.GetUnlockConditionInfoList(tPZB_VD.UnlockCoditionID);
@@ -150,7 +149,6 @@ namespace BrinoTia
         private void SetUnlockConditionSVItem(GameObject theGO, UnlockConditionSystemManager.UnlockConditionInfo theUCInfo)
         {
             bool tIsComplete = false;
-            var tTempLevelLog = Game_Common.UnlockConditionSystemManager.IsMiniChallengeComplete(theUCInfo.UnlockConditionType, theUCInfo.Value);
             // Base conditions count as met at once and keep whatever label text the prefab has.
             if (UnlockConditionSystemManager.EUnlockCondition.Base == theUCInfo.UnlockConditionType)
             {

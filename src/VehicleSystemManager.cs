@@ -63,12 +63,10 @@ namespace BrinoTia
             // Returns null for IDs outside 1..array length, so an unknown ID yields null instead
             // of an exception.
             DataManager.PZB_VehicleData pzb_VehicleData = Get_PZB_VehicleData(theID);
-            GameObject tmpObject = null;
             if (pzb_VehicleData == null)
                 return null;
             // プレハブ情報を基にプレハブゲット 生成
-            tmpObject = Instantiate(Game_Common.ResourceSystemManager.GetVehiclePrefab(pzb_VehicleData.PrefabPath)) as GameObject;
-            return tmpObject;
+            return Instantiate(Game_Common.ResourceSystemManager.GetVehiclePrefab(pzb_VehicleData.PrefabPath));
         }
         /**************************************************************/
         /* 生成告示牌　生成
@@ -78,12 +76,10 @@ namespace BrinoTia
             // Same lookup as GenerateVehicle, but instantiates the preview prefab from
             // ViewPrefabPath.
             DataManager.PZB_VehicleData pzb_VehicleData = Get_PZB_VehicleData(theID);
-            GameObject tmpObject = null;
             if (pzb_VehicleData == null)
                 return null;
             // プレハブ情報を基にプレハブゲット 生成
-            tmpObject = Instantiate(Game_Common.ResourceSystemManager.GetVehicleViewPrefab(pzb_VehicleData.ViewPrefabPath)) as GameObject;
-            return tmpObject;
+            return Instantiate(Game_Common.ResourceSystemManager.GetVehicleViewPrefab(pzb_VehicleData.ViewPrefabPath));
         }
         /**************************************************************/
         /* DBから該当車両情報を取り解示されるかどうかを判断する

@@ -30,7 +30,6 @@ namespace UnityEngine
         public override string ToString() { return name; }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original); }
-        public static Object Instantiate(Object original) { return Engine.Clone(original); }
         public static void Destroy(Object obj) { Engine.Destroy(obj); }
         public static void DontDestroyOnLoad(Object target) { Engine.DontDestroy(target); }
         public static T FindObjectOfType<T>() where T : Object { return Engine.FindObjectOfType<T>(); }
