@@ -62,10 +62,9 @@ namespace BrinoTia
             tPZB_VDList.Reverse();
             for (int i = 0; i < tPZB_VDList.Count; i++)
             {
-                GameObject tVItem = null;
                 // Each item stores its vehicle ID as a string in UIGO_Param, and the click handler
                 // parses it back.
-                tVItem = UI_Utility.AddUIGridItemByPrefab(UIGrid_AllVehicle, SVItem_Vehicle_Prefab);
+                GameObject tVItem = UI_Utility.AddUIGridItemByPrefab(UIGrid_AllVehicle, SVItem_Vehicle_Prefab);
                 SetVehicleSVItem(tVItem, tPZB_VDList[i]);
                 UIEventListener.Get(tVItem).onClick += SVItem_Vehicle_OnClick;
             }

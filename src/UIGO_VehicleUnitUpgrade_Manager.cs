@@ -174,9 +174,7 @@ namespace BrinoTia
             int tMaterialNum = 0;
             // thePos is the 1-based slot position, not the array index.
             DSPZB_UUC.GetMaterialIDAndNum(thePos, out tMaterialID, out tMaterialNum);
-            string tHaveNumStr;
-            tHaveNumStr = string.Empty + Game_Common.GameMaterialSystemManager.GetMaterialHave(tMaterialID);
-            UILabel_MaterialHaveNum.text = tHaveNumStr;
+            UILabel_MaterialHaveNum.text = string.Empty + Game_Common.GameMaterialSystemManager.GetMaterialHave(tMaterialID);
             if (GameMaterialSystemManager.DEF_InvalidMaterialID != tMaterialID)
             {
                 List<GameMaterialSystemManager.MaterialFindInfo> tMFIList = Game_Common.GameMaterialSystemManager.GetMaterialFindInfoList(tMaterialID);
